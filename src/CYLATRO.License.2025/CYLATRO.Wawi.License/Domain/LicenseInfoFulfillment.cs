@@ -1,0 +1,18 @@
+using CYLATRO.Wawi.License.Contracts;
+using CYLATRO.Wawi.License.Contracts.Model;
+
+namespace CYLATRO.Wawi.License.Domain
+{
+    public class LicenseInfoFulfillment : LicenseInfoBase
+    {
+        public LicenseInfoFulfillment(License serverLicense) : base(serverLicense)
+        {
+        }
+
+        public LicenseInfoFulfillment()
+        {
+        }
+
+        protected override LicenseApp LicenseType => LicenseApp.Fulfillment;
+    }
+}

@@ -1,0 +1,18 @@
+using CYLATRO.Wawi.License.Contracts;
+using CYLATRO.Wawi.License.Contracts.Model;
+
+namespace CYLATRO.Wawi.License.Domain
+{
+    public class LicenseInfoPack : LicenseInfoBase
+    {
+        public LicenseInfoPack(License serverLicense) : base(serverLicense)
+        {
+        }
+
+        public LicenseInfoPack()
+        {
+        }
+
+        protected override LicenseApp LicenseType => LicenseApp.Pack;
+    }
+}

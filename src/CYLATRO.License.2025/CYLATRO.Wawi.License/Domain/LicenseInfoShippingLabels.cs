@@ -1,0 +1,18 @@
+using CYLATRO.Wawi.License.Contracts;
+using CYLATRO.Wawi.License.Contracts.Model;
+
+namespace CYLATRO.Wawi.License.Domain
+{
+    public class LicenseInfoShippingLabels : LicenseInfoBase
+    {
+        public LicenseInfoShippingLabels(License serverLicense) : base(serverLicense)
+        {
+        }
+
+        public LicenseInfoShippingLabels()
+        {
+        }
+
+        protected override LicenseApp LicenseType => LicenseApp.ShippingLabels;
+    }
+}

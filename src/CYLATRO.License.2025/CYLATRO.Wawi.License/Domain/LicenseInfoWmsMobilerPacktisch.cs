@@ -1,0 +1,18 @@
+using CYLATRO.Wawi.License.Contracts;
+using CYLATRO.Wawi.License.Contracts.Model;
+
+namespace CYLATRO.Wawi.License.Domain
+{
+    public class LicenseInfoWmsMobilerPacktisch : LicenseInfoBase
+    {
+        public LicenseInfoWmsMobilerPacktisch(License serverLicense) : base(serverLicense)
+        {
+        }
+
+        public LicenseInfoWmsMobilerPacktisch()
+        {
+        }
+
+        protected override LicenseApp LicenseType => LicenseApp.WmsMobilerPacktisch;
+    }
+}
