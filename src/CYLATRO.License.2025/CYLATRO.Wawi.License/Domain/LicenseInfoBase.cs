@@ -10,7 +10,7 @@ namespace CYLATRO.Wawi.License.Domain
     {
         private static readonly DateTime DefaultDate = new DateTime(2999, 12, 31);
 
-        protected LicenseInfoBase(License serverLicense)
+        protected LicenseInfoBase(Contracts.Model.License serverLicense)
         {
             this.LicenseKey    = serverLicense.kLicense;
             this.AccountKey    = serverLicense.kAccount;

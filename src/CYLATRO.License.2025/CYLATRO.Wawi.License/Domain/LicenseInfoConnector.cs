@@ -19,7 +19,7 @@ namespace CYLATRO.Wawi.License.Domain
         private string _domain;
         private readonly bool _isDbLicense;
 
-        public LicenseInfoConnector(License serverLicense)
+        public LicenseInfoConnector(Contracts.Model.License serverLicense)
             : base(serverLicense)
         {
             if (serverLicense.oRequirements == null)

@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoDummy : LicenseInfoBase
     {
-        public LicenseInfoDummy(License serverLicense) : base(serverLicense)
+        public LicenseInfoDummy(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

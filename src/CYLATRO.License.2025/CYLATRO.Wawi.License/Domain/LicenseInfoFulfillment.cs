@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoFulfillment : LicenseInfoBase
     {
-        public LicenseInfoFulfillment(License serverLicense) : base(serverLicense)
+        public LicenseInfoFulfillment(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

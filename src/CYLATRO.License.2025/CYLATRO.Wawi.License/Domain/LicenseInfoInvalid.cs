@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoInvalid : LicenseInfoBase
     {
-        public LicenseInfoInvalid(License serverLicense) : base(serverLicense)
+        public LicenseInfoInvalid(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -6,7 +6,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoMarktanalyse : LicenseInfoBase
     {
-        public LicenseInfoMarktanalyse(License serverLicense) : base(serverLicense)
+        public LicenseInfoMarktanalyse(Contracts.Model.License serverLicense) : base(serverLicense)
         {
             AuthToken = GetAuthTokenFromRequirement(serverLicense.oRequirements);
         }

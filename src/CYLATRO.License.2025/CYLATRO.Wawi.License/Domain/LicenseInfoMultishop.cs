@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public sealed class LicenseInfoMultishop : LicenseInfoBase
     {
-        public LicenseInfoMultishop(License serverLicense) : base(serverLicense)
+        public LicenseInfoMultishop(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

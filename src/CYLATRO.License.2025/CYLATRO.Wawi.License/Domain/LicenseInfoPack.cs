@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoPack : LicenseInfoBase
     {
-        public LicenseInfoPack(License serverLicense) : base(serverLicense)
+        public LicenseInfoPack(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoPosKassensystem : LicenseInfoBase
     {
-        public LicenseInfoPosKassensystem(License serverLicense) : base(serverLicense)
+        public LicenseInfoPosKassensystem(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

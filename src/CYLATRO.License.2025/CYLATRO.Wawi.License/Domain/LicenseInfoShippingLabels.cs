@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoShippingLabels : LicenseInfoBase
     {
-        public LicenseInfoShippingLabels(License serverLicense) : base(serverLicense)
+        public LicenseInfoShippingLabels(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

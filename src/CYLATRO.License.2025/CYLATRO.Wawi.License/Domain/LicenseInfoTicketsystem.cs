@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoTicketsystem : LicenseInfoBase
     {
-        public LicenseInfoTicketsystem(License serverLicense) : base(serverLicense)
+        public LicenseInfoTicketsystem(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

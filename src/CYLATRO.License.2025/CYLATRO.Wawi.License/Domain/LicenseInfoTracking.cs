@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoTracking : LicenseInfoBase
     {
-        public LicenseInfoTracking(License serverLicense) : base(serverLicense)
+        public LicenseInfoTracking(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoWms : LicenseInfoBase
     {
-        public LicenseInfoWms(License serverLicense) : base(serverLicense)
+        public LicenseInfoWms(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoWmsMde : LicenseInfoBase
     {
-        public LicenseInfoWmsMde(License serverLicense) : base(serverLicense)
+        public LicenseInfoWmsMde(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

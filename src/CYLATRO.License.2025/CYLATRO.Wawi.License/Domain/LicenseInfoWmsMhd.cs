@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoWmsMhd : LicenseInfoBase
     {
-        public LicenseInfoWmsMhd(License serverLicense) : base(serverLicense)
+        public LicenseInfoWmsMhd(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

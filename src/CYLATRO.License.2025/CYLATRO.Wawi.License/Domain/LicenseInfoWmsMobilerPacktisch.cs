@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoWmsMobilerPacktisch : LicenseInfoBase
     {
-        public LicenseInfoWmsMobilerPacktisch(License serverLicense) : base(serverLicense)
+        public LicenseInfoWmsMobilerPacktisch(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoWmsRk : LicenseInfoBase
     {
-        public LicenseInfoWmsRk(License serverLicense) : base(serverLicense)
+        public LicenseInfoWmsRk(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoWmsVb : LicenseInfoBase
     {
-        public LicenseInfoWmsVb(License serverLicense) : base(serverLicense)
+        public LicenseInfoWmsVb(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoZahlungsabgleichFree : LicenseInfoBase
     {
-        public LicenseInfoZahlungsabgleichFree(License serverLicense) : base(serverLicense)
+        public LicenseInfoZahlungsabgleichFree(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

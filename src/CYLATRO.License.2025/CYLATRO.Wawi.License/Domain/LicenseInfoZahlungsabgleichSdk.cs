@@ -5,7 +5,7 @@ namespace CYLATRO.Wawi.License.Domain
 {
     public class LicenseInfoZahlungsabgleichSdk : LicenseInfoBase
     {
-        public LicenseInfoZahlungsabgleichSdk(License serverLicense) : base(serverLicense)
+        public LicenseInfoZahlungsabgleichSdk(Contracts.Model.License serverLicense) : base(serverLicense)
         {
         }
 

@@ -257,7 +257,7 @@ namespace CYLATRO.Wawi.License.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Es muss eine Lizenz für Connector für {1} vorhanden sein.
+        ///   Looks up a localized string similar to Es muss eine Lizenz für Connector für {0} vorhanden sein.
         /// </summary>
         internal static string LicenseService_Notice_Connector_LizenzMissing {
             get {

@@ -1,0 +1,9 @@
+using System;
+
+namespace CYLATRO.Wawi.License.Contracts.Repository
+{
+    public interface IDatabaseContext
+    {
+        void Execute(Action<IRepositoryContext> unitOfWork);
+    }
+}

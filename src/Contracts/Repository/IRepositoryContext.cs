@@ -1,0 +1,7 @@
+namespace CYLATRO.Wawi.License.Contracts.Repository
+{
+    public interface IRepositoryContext
+    {
+        IDbLicenseRepository DbLicenseRepository { get; }
+    }
+}
