@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using CYLATRO.Database;
 using CYLATRO.Wawi.License.BusinessLogic;
 using CYLATRO.Wawi.License.Contracts.Model;
 using CYLATRO.Wawi.License.Repository;
 using cylatroDatabase.classes;
+using cylatroDatabase.classes.cylatroDBClasses;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -44,6 +47,31 @@ namespace CYLATRO.Wawi.License.Tests
                 Signature = Convert.ToBase64String(new byte[] { 1, 2, 3 })
             });
             Context.Execute(context => context.DbLicenseRepository.UpdateLicense(dbLicense));
+        }
+
+        /// <summary>
+        /// Stores an empty licence list in tLizenz as received at the given time.
+        /// </summary>
+        public void StoreLicensesFrom(DateTime received)
+        {
+            StoreLicenses();
+            var dbLicense = GetLicense();
+            dbLicense.dDatum = received;
+            Context.Execute(context => context.DbLicenseRepository.UpdateLicense(dbLicense));
+        }
+
+        public cylatroLizenzBase GetLicense()
+        {
+            cylatroLizenzBase dbLicense = null;
+            Context.Execute(context => dbLicense = context.DbLicenseRepository.GetLicense());
+            return dbLicense;
+        }
+
+        public string[] GetLogMessages()
+        {
+            List<cylatroLizenzlogBase> logs = null;
+            Context.Execute(context => logs = context.DbLicenseRepository.GetLicenseLogs());
+            return logs.Select(log => log.cLog).ToArray();
         }
 
         public void Dispose() => File.Delete(_file);

@@ -19,7 +19,7 @@ namespace CYLATRO.Wawi.License.Contracts.Model.Web
 
         public async Task<HttpResponseMessage> SendAsync(HttpContent content)
         {
-            var requestMessage = new HttpRequestMessage(HttpMethod.Post, "https://lic.licensing.example/ls.php")
+            var requestMessage = new HttpRequestMessage(HttpMethod.Post, Environment.GetEnvironmentVariable("LICENSE_SERVER_URL") ?? "https://lic.licensing.example/ls.php")
             {
                 Version = HttpVersion.Version11,
                 Content = content
