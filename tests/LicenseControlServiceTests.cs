@@ -106,13 +106,17 @@ namespace CYLATRO.Wawi.License.Tests
         [Fact]
         public async Task ResetAsync_WithANewKey_StoresTheServersLicenseList()
         {
+            _database.StoreLicenses();
             var server = new AnsweringServer();
+            var service = CreateService(server);
+            Assert.Equal("ABC-123", service.GetLicenseHash());
 
-            await CreateService(server).ResetAsync("ABC-123");
+            await service.ResetAsync("XYZ-789");
 
-            Assert.Equal(new[] { "checklicense ABC-123 ", "gettoken ABC-123 ", "getlicenses ABC-123 NEW" }, server.Requests);
+            Assert.Equal(new[] { "checklicense XYZ-789 ", "gettoken XYZ-789 ", "getlicenses XYZ-789 NEW" }, server.Requests);
             var license = _database.GetLicense();
-            Assert.Equal("ABC-123", license.cAuthId);
+            Assert.Equal("XYZ-789", license.cAuthId);
+            Assert.Equal("XYZ-789", service.GetLicenseHash());
             Assert.Equal("NEW", license.cAuthToken);
             Assert.Equal(AnsweringServer.LicenseList, Encoding.UTF8.GetString(license.bLizenzen));
             Assert.Equal(new byte[] { 1, 2, 3 }, license.bSignatur);

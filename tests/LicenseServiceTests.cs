@@ -116,6 +116,9 @@ namespace CYLATRO.Wawi.License.Tests
             var log = Assert.Single(_service.GetLicenseLog());
             Assert.Equal("Im Connector-Lizenz-Eintrag ist der Shoptyp (Requirement \"cValue\" ) nicht angegeben", log.Message);
             Assert.Equal(nameof(LicenseLogType.Error), log.Type);
+
+            Assert.False(_service.LicenseExists(typeof(LicenseInfoConnector), new Dictionary<string, object> { { "Domain", "shop.de" }, { "ShopType", null } }));
+            Assert.Equal(2, _service.GetLicenseLog().Count(l => l.Message == log.Message));
         }
 
         [Fact]

@@ -338,7 +338,7 @@ namespace CYLATRO.Wawi.License
             foreach (var set in setter)
             {
                 var property = obj.GetType().GetProperty(set.Key);
-                if (property != null && property.PropertyType == set.Value.GetType())
+                if (property != null && property.PropertyType == set.Value?.GetType())
                 {
                     property.SetValue(obj, set.Value);
                 }

@@ -178,6 +178,7 @@ namespace CYLATRO.Wawi.License
             }
 
             _licenseService.ClearCache();
+            _licenseHash = null;
         }
 
         private void CompareLicense(cylatroLizenzBase newLicense, cylatroLizenzBase savedLicense)
