@@ -32,7 +32,7 @@ namespace CYLATRO.Wawi.License
             Logger = new LicenseLogger(_databaseContext, LogManager.GetLogger("LicenseControlService"));
         }
 
-        internal string LicenesHash
+        internal string LicenseHash
         {
             get
             {
@@ -102,7 +102,7 @@ namespace CYLATRO.Wawi.License
 
         public string GetLicenseHash()
         {
-            return LicenesHash;
+            return LicenseHash;
         }
 
         public async Task<bool> IsLicenseHashValidAsync(string licenseHash)

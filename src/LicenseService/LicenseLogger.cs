@@ -71,13 +71,13 @@ namespace CYLATRO.Wawi.License
         {
             MethodBase method = new StackTrace(2, false).GetFrame(0).GetMethod();
             string className = method.ReflectedType.FullName;
-            return GetStacktrace(className) + "." + method.Name;
+            return GetShortClassName(className) + "." + method.Name;
         }
-        private static string GetStacktrace(string classname)
+        private static string GetShortClassName(string classname)
         {
             if (classname.Count(c => c == '.') > 1)
             {
-                return GetStacktrace(classname.Substring(classname.IndexOf('.') + 1));
+                return GetShortClassName(classname.Substring(classname.IndexOf('.') + 1));
             }
             return classname;
         }

@@ -245,11 +245,11 @@ namespace CYLATRO.Wawi.License
                 return false;
             }
 
-            if (!licenseCompare.CheckObjectState(out List<string> opsLogs))
+            if (!licenseCompare.CheckObjectState(out List<string> errors))
             {
-                if (opsLogs.Count > 0)
+                if (errors.Count > 0)
                 {
-                    opsLogs.ForEach(x => _licenseLogger.LogError(x));
+                    errors.ForEach(x => _licenseLogger.LogError(x));
                 }
                 error = string.Format(LicenseResources.LicenseService_Error_NoLicenseFound, licenseCompare);
                 return false;

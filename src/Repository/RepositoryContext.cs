@@ -24,9 +24,9 @@ namespace CYLATRO.Wawi.License.Repository
 
         public IDbLicenseRepository DbLicenseRepository { get; }
 
-        public RepositoryContext(IDbLicenseRepository dbDbLicenseRepository)
+        public RepositoryContext(IDbLicenseRepository dbLicenseRepository)
         {
-            DbLicenseRepository = dbDbLicenseRepository;
+            DbLicenseRepository = dbLicenseRepository;
         }
     }
 }
